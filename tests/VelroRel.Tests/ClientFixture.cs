@@ -1,0 +1,86 @@
+using System;
+using System.Linq;
+using System.Net.WebSockets;
+using System.Reflection;
+using System.Security.Cryptography;
+using System.Text;
+using System.Threading;
+using System.Windows.Forms;
+using Microsoft.Win32;
+using Xunit;
+
+namespace VelroRel.Tests
+{
+    /// <summary>
+    /// The program's window on a UI thread of its own, its server started by its Load.
+    /// </summary>
+    public class ClientFixture : IDisposable
+    {
+        public FormPrimary Form;
+
+        public ClientFixture()
+        {
+            var loaded = new ManualResetEventSlim();
+            var thread = new Thread(() =>
+            {
+                Form = new FormPrimary();
+                Form.Load += (s, e) => loaded.Set();
+                Application.Run(Form);
+            });
+            thread.SetApartmentState(ApartmentState.STA);
+            thread.IsBackground = true;
+            thread.Start();
+            Assert.True(loaded.Wait(30000));
+
+            // The print process is this program, not the test host.
+            typeof(WebSocketServer).GetField("ApplicationExecutablePath", BindingFlags.NonPublic | BindingFlags.Static)
+                .SetValue(null, typeof(FormPrimary).Assembly.Location);
+        }
+
+        public static void SetPrinter(Util.PrinterTypes type, string name)
+        {
+            using (var key = Registry.CurrentUser.CreateSubKey("Software\\VelroRel"))
+            {
+                if (name == null) key.DeleteValue(type.ToString(), false);
+                else key.SetValue(type.ToString(), name);
+            }
+        }
+
+        /// <summary>
+        /// Hand a message to the server as its socket loop does.
+        /// </summary>
+        public static string RunCommands(string message)
+        {
+            var bytes = Encoding.Default.GetBytes(message);
+            var args = new object[] { new ArraySegment<byte>(bytes), new WebSocketReceiveResult(bytes.Length, WebSocketMessageType.Text, true), 0 };
+            var reply = (byte[])typeof(WebSocketServer).GetMethod("RunCommands", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
+            return Encoding.Default.GetString(reply, 0, (int)args[2]);
+        }
+
+        /// <summary>
+        /// Decrypt each answer's status as the web page does.
+        /// </summary>
+        public static string[] Statuses(string reply)
+        {
+            return reply.Split(new[] { "{ \"k\": " }, StringSplitOptions.RemoveEmptyEntries).Select(k =>
+            {
+                if (k == "1 }") return "1";
+                var key = (byte[])typeof(JCrypt).GetField("Key", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                var iv = (byte[])typeof(JCrypt).GetField("IV", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+                var cipher = Convert.FromBase64String(k.Substring(k.IndexOf(',') + 1).TrimEnd(' ', '}', '"'));
+                using (var aes = Aes.Create())
+                    return Encoding.UTF8.GetString(aes.CreateDecryptor(key, iv).TransformFinalBlock(cipher, 0, cipher.Length));
+            }).ToArray();
+        }
+
+        public void Dispose()
+        {
+            Form.Invoke((Action)Form.Close);
+        }
+    }
+
+    [CollectionDefinition("Client")]
+    public class ClientCollection : ICollectionFixture<ClientFixture>
+    {
+    }
+}
