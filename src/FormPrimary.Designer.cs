@@ -30,6 +30,11 @@ namespace VelroRel
         {
             this.pictureLogo = new System.Windows.Forms.PictureBox();
             this.textLog = new System.Windows.Forms.TextBox();
+            this.labelReceipt = new System.Windows.Forms.Label();
+            this.comboReceipt = new System.Windows.Forms.ComboBox();
+            this.labelInvoice = new System.Windows.Forms.Label();
+            this.comboInvoice = new System.Windows.Forms.ComboBox();
+            this.checkAutoStartup = new System.Windows.Forms.CheckBox();
             ((System.ComponentModel.ISupportInitialize)(this.pictureLogo)).BeginInit();
             this.SuspendLayout();
             // 
@@ -53,11 +58,57 @@ namespace VelroRel
             this.textLog.Size = new System.Drawing.Size(460, 200);
             this.textLog.TabIndex = 1;
             // 
+            // labelReceipt
+            // 
+            this.labelReceipt.AutoSize = true;
+            this.labelReceipt.Location = new System.Drawing.Point(230, 15);
+            this.labelReceipt.Name = "labelReceipt";
+            this.labelReceipt.Text = "Receipt printer";
+            // 
+            // comboReceipt
+            // 
+            this.comboReceipt.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.comboReceipt.Location = new System.Drawing.Point(320, 12);
+            this.comboReceipt.Name = "comboReceipt";
+            this.comboReceipt.Size = new System.Drawing.Size(152, 21);
+            this.comboReceipt.TabIndex = 2;
+            this.comboReceipt.SelectedIndexChanged += new System.EventHandler(this.comboReceipt_SelectedIndexChanged);
+            // 
+            // labelInvoice
+            // 
+            this.labelInvoice.AutoSize = true;
+            this.labelInvoice.Location = new System.Drawing.Point(230, 48);
+            this.labelInvoice.Name = "labelInvoice";
+            this.labelInvoice.Text = "Invoice printer";
+            // 
+            // comboInvoice
+            // 
+            this.comboInvoice.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
+            this.comboInvoice.Location = new System.Drawing.Point(320, 45);
+            this.comboInvoice.Name = "comboInvoice";
+            this.comboInvoice.Size = new System.Drawing.Size(152, 21);
+            this.comboInvoice.TabIndex = 3;
+            this.comboInvoice.SelectedIndexChanged += new System.EventHandler(this.comboInvoice_SelectedIndexChanged);
+            // 
+            // checkAutoStartup
+            // 
+            this.checkAutoStartup.AutoSize = true;
+            this.checkAutoStartup.Location = new System.Drawing.Point(12, 100);
+            this.checkAutoStartup.Name = "checkAutoStartup";
+            this.checkAutoStartup.TabIndex = 4;
+            this.checkAutoStartup.Text = "Run at startup";
+            this.checkAutoStartup.CheckedChanged += new System.EventHandler(this.checkAutoStartup_CheckedChanged);
+            // 
             // FormPrimary
             // 
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(484, 362);
+            this.Controls.Add(this.checkAutoStartup);
+            this.Controls.Add(this.comboInvoice);
+            this.Controls.Add(this.labelInvoice);
+            this.Controls.Add(this.comboReceipt);
+            this.Controls.Add(this.labelReceipt);
             this.Controls.Add(this.textLog);
             this.Controls.Add(this.pictureLogo);
             this.FormBorderStyle = System.Windows.Forms.FormBorderStyle.FixedSingle;
@@ -76,5 +127,10 @@ namespace VelroRel
 
         internal System.Windows.Forms.PictureBox pictureLogo;
         internal System.Windows.Forms.TextBox textLog;
+        private System.Windows.Forms.Label labelReceipt;
+        internal System.Windows.Forms.ComboBox comboReceipt;
+        private System.Windows.Forms.Label labelInvoice;
+        internal System.Windows.Forms.ComboBox comboInvoice;
+        internal System.Windows.Forms.CheckBox checkAutoStartup;
     }
 }

@@ -37,6 +37,15 @@ namespace VelroRel
                 return registry?.GetValue(name);
         }
 
+        /// <summary>
+        /// Write a value of this program's key for the current user.
+        /// </summary>
+        public static void RegSetValue(string name, string value)
+        {
+            using (RegistryKey registry = Registry.CurrentUser.CreateSubKey(RegTree))
+                registry.SetValue(name, value);
+        }
+
         public static void DoLog(string text)
         {
             if (!Settings.Default.DoLog) return;
