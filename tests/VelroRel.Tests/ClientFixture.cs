@@ -62,11 +62,11 @@ namespace VelroRel.Tests
         /// </summary>
         public static string[] Statuses(string reply)
         {
+            var key = (byte[])typeof(JCrypt).GetField("Key", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+            var iv = (byte[])typeof(JCrypt).GetField("IV", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
             return reply.Split(new[] { "{ \"k\": " }, StringSplitOptions.RemoveEmptyEntries).Select(k =>
             {
                 if (k == "1 }") return "1";
-                var key = (byte[])typeof(JCrypt).GetField("Key", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
-                var iv = (byte[])typeof(JCrypt).GetField("IV", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
                 var cipher = Convert.FromBase64String(k.Substring(k.IndexOf(',') + 1).TrimEnd(' ', '}', '"'));
                 using (var aes = Aes.Create())
                     return Encoding.UTF8.GetString(aes.CreateDecryptor(key, iv).TransformFinalBlock(cipher, 0, cipher.Length));
