@@ -93,7 +93,14 @@ namespace VelroRel
 
                     if (ServerIsRunning)
                     {
-                        if (context.Request.IsWebSocketRequest)
+                        var origin = context.Request.Headers["Origin"];
+                        if (origin != null && !Properties.Settings.Default.AllowedOrigins.Split(new[] { ' ', ',' }, StringSplitOptions.RemoveEmptyEntries).Contains(origin, StringComparer.OrdinalIgnoreCase))
+                        {
+                            // A page of a site that isn't allowed may not drive the printers.
+                            context.Response.StatusCode = 403;
+                            context.Response.Close();
+                        }
+                        else if (context.Request.IsWebSocketRequest)
                         {
                             HttpListenerWebSocketContext wsContext;
                             try
@@ -161,6 +168,7 @@ namespace VelroRel
             try
             {
                 var buffer = WebSocket.CreateServerBuffer(4096);
+                var message = new System.IO.MemoryStream();
 
                 // While loop in case data is tranferred in fragments
                 while ((socket.State != WebSocketState.Closed) && (socket.State != WebSocketState.Aborted) && (!loopToken.IsCancellationRequested))
@@ -184,8 +192,18 @@ namespace VelroRel
                     // Not calling receive again if the client is disconnecting asap.
                     if (socket.State == WebSocketState.Open)
                     {
+                        // Gather the fragments and run the commands once the whole message is in.
+                        message.Write(buffer.Array, buffer.Offset, receiveResult.Count);
+                        if (!receiveResult.EndOfMessage)
+                        {
+                            continue;
+                        }
+                        receiveResult = new WebSocketReceiveResult((int)message.Length, receiveResult.MessageType, true);
+                        var wholeMessage = new ArraySegment<byte>(message.ToArray());
+                        message.SetLength(0);
+
                         int feedbackLength;
-                        byte[] bFeedback = RunCommands(buffer, receiveResult, out feedbackLength);
+                        byte[] bFeedback = RunCommands(wholeMessage, receiveResult, out feedbackLength);
 
                         Showtext(string.Format("Received {0} ({1} bytes).", receiveResult.MessageType, receiveResult.Count));
 

@@ -30,5 +30,14 @@ namespace VelroRel.Properties {
                 return ((int)(this["PortOverride"]));
             }
         }
+        
+        [global::System.Configuration.ApplicationScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("")]
+        public string AllowedOrigins {
+            get {
+                return ((string)(this["AllowedOrigins"]));
+            }
+        }
     }
 }

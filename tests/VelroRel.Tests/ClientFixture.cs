@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Net.WebSockets;
 using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
 using System.Threading;
+using System.Threading.Tasks;
 using System.Windows.Forms;
 using Microsoft.Win32;
 using Xunit;
@@ -55,6 +57,57 @@ namespace VelroRel.Tests
             var args = new object[] { new ArraySegment<byte>(bytes), new WebSocketReceiveResult(bytes.Length, WebSocketMessageType.Text, true), 0 };
             var reply = (byte[])typeof(WebSocketServer).GetMethod("RunCommands", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, args);
             return Encoding.Default.GetString(reply, 0, (int)args[2]);
+        }
+
+        /// <summary>
+        /// Hand a message to the server's socket loop in the given fragments, and return its replies.
+        /// </summary>
+        public static string[] SendInFragments(params string[] fragments)
+        {
+            var socket = new FragmentSocket(fragments);
+            var loop = typeof(WebSocketServer).GetMethod("SocketProcessingLoopAsync", BindingFlags.NonPublic | BindingFlags.Static);
+            ((Task)loop.Invoke(null, new object[] { new ConnectedClient(0, socket) })).Wait();
+            return socket.Sent.ToArray();
+        }
+
+        /// <summary>
+        /// A client's socket that sends one message in fragments, then closes.
+        /// </summary>
+        class FragmentSocket : WebSocket
+        {
+            readonly Queue<byte[]> fragments;
+            WebSocketState state = WebSocketState.Open;
+            public readonly List<string> Sent = new List<string>();
+
+            public FragmentSocket(string[] fragments) => this.fragments = new Queue<byte[]>(fragments.Select(Encoding.Default.GetBytes));
+
+            public override WebSocketState State => state;
+            public override WebSocketCloseStatus? CloseStatus => null;
+            public override string CloseStatusDescription => null;
+            public override string SubProtocol => null;
+
+            public override Task<WebSocketReceiveResult> ReceiveAsync(ArraySegment<byte> buffer, CancellationToken token)
+            {
+                if (fragments.Count == 0)
+                {
+                    state = WebSocketState.CloseReceived;
+                    return Task.FromResult(new WebSocketReceiveResult(0, WebSocketMessageType.Close, true));
+                }
+                var fragment = fragments.Dequeue();
+                fragment.CopyTo(buffer.Array, buffer.Offset);
+                return Task.FromResult(new WebSocketReceiveResult(fragment.Length, WebSocketMessageType.Text, fragments.Count == 0));
+            }
+
+            public override Task SendAsync(ArraySegment<byte> buffer, WebSocketMessageType type, bool end, CancellationToken token)
+            {
+                Sent.Add(Encoding.Default.GetString(buffer.Array, buffer.Offset, buffer.Count));
+                return Task.FromResult(0);
+            }
+
+            public override Task CloseOutputAsync(WebSocketCloseStatus status, string description, CancellationToken token) => Task.FromResult(state = WebSocketState.Closed);
+            public override Task CloseAsync(WebSocketCloseStatus status, string description, CancellationToken token) => CloseOutputAsync(status, description, token);
+            public override void Abort() => state = WebSocketState.Aborted;
+            public override void Dispose() { }
         }
 
         /// <summary>

@@ -23,6 +23,12 @@ namespace VelroRel.Tests
         {
             var e = Assert.Throws<WebException>(() => WebRequest.Create("http://localhost:8081/").GetResponse());
             Assert.Equal(HttpStatusCode.BadRequest, ((HttpWebResponse)e.Response).StatusCode);
+
+            // A page of another site is refused.
+            var request = WebRequest.Create("http://localhost:8081/");
+            request.Headers["Origin"] = "https://other.example";
+            e = Assert.Throws<WebException>(() => request.GetResponse());
+            Assert.Equal(HttpStatusCode.Forbidden, ((HttpWebResponse)e.Response).StatusCode);
             Assert.Contains("Print client is ready.", (string)client.Form.Invoke((Func<string>)(() => client.Form.textLog.Text)));
         }
 
@@ -64,6 +70,14 @@ namespace VelroRel.Tests
             var file = new FileInfo(Path.Combine(folder, "Receipt.prn"));
             for (int i = 0; i < 300 && !(file.Exists && file.Length >= data.Length); i++, file.Refresh()) Thread.Sleep(100);
             Assert.Equal(System.Text.Encoding.Default.GetBytes(data), File.ReadAllBytes(file.FullName));
+
+            // A batch longer than the socket's buffer comes in fragments, and is printed whole.
+            file.Delete();
+            var batch = "42,WT,PrintBatch,Receipt," + new string('x', 5000);
+            var replies = ClientFixture.SendInFragments(batch.Substring(0, 4096), batch.Substring(4096));
+            Assert.Matches("^ok,", Assert.Single(ClientFixture.Statuses(Assert.Single(replies))));
+            for (int i = 0; i < 300 && !(file.Exists && file.Length >= 5000); i++, file.Refresh()) Thread.Sleep(100);
+            Assert.Equal(new string('x', 5000), File.ReadAllText(file.FullName));
         }
 
         [Fact]
