@@ -241,7 +241,7 @@ namespace VelroRel
         private static byte[] RunCommands(ArraySegment<byte> buffer, WebSocketReceiveResult receiveResult, out int feedbackLength)
         {
             // Make string out of requested buffer of bytes
-            var requestText = Encoding.Default.GetString(buffer.Array);
+            var requestText = Encoding.Default.GetString(buffer.Array, buffer.Offset, receiveResult.Count);
             if (requestText.Length >= receiveResult.Count)
             {
                 requestText = requestText.Substring(0, receiveResult.Count); // match the received bytes exactly
@@ -348,7 +348,8 @@ namespace VelroRel
             var disposeQueue = new System.Collections.Generic.List<WebSocket>(Clients.Count);
             while (Clients.Count > 0)
             {
-                var client = Clients.ElementAt(0).Value;
+                var client = Clients.FirstOrDefault().Value;
+                if (client == null) continue; // its socket loop removed it meanwhile
                 if (client.Socket.State == WebSocketState.Open)
                 {
                     var timeout = new CancellationTokenSource(2500);

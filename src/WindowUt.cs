@@ -44,11 +44,11 @@ namespace VelroRel
             string error = "";
             try
             {
-                RegistryKey registry = Registry.CurrentUser.OpenSubKey(AutoRunTree, true);
-                if (enableAutoRun)
-                    registry.SetValue(AppName, exePath);
-                else
-                    registry.DeleteValue(AppName, false);
+                using (RegistryKey registry = Registry.CurrentUser.OpenSubKey(AutoRunTree, true))
+                    if (enableAutoRun)
+                        registry.SetValue(AppName, exePath);
+                    else
+                        registry.DeleteValue(AppName, false);
             }
             catch (Exception e)
             {
@@ -68,10 +68,12 @@ namespace VelroRel
             enableAutoRun = false;
             try
             {
-                RegistryKey registry = Registry.CurrentUser.OpenSubKey(AutoRunTree);
-                var v = registry.GetValue(AppName);
+                using (RegistryKey registry = Registry.CurrentUser.OpenSubKey(AutoRunTree))
+                {
+                    var v = registry.GetValue(AppName);
 
-                if (v != null && !string.IsNullOrEmpty(v.ToString())) enableAutoRun = true;
+                    if (v != null && !string.IsNullOrEmpty(v.ToString())) enableAutoRun = true;
+                }
             }
             catch (Exception e)
             {
