@@ -68,16 +68,19 @@ namespace VelroRel.Tests
             Assert.Matches("^ok,", ClientFixture.Statuses(ClientFixture.RunCommands("42,WT,RawCommand,Receipt," + data))[0]);
 
             var file = new FileInfo(Path.Combine(folder, "Receipt.prn"));
-            for (int i = 0; i < 300 && !(file.Exists && file.Length >= data.Length); i++, file.Refresh()) Thread.Sleep(100);
-            Assert.Equal(System.Text.Encoding.Default.GetBytes(data), File.ReadAllBytes(file.FullName));
+            byte[] Printed(int length)
+            {
+                for (int i = 0; i < 300 && !(file.Exists && file.Length >= length); i++, file.Refresh()) Thread.Sleep(100);
+                return File.ReadAllBytes(file.FullName);
+            }
+            Assert.Equal(System.Text.Encoding.Default.GetBytes(data), Printed(data.Length));
 
             // A batch longer than the socket's buffer comes in fragments, and is printed whole.
             file.Delete();
             var batch = "42,WT,PrintBatch,Receipt," + new string('x', 5000);
             var replies = ClientFixture.SendInFragments(batch.Substring(0, 4096), batch.Substring(4096));
             Assert.Matches("^ok,", Assert.Single(ClientFixture.Statuses(Assert.Single(replies))));
-            for (int i = 0; i < 300 && !(file.Exists && file.Length >= 5000); i++, file.Refresh()) Thread.Sleep(100);
-            Assert.Equal(new string('x', 5000), File.ReadAllText(file.FullName));
+            Assert.Equal(new string('x', 5000), System.Text.Encoding.Default.GetString(Printed(5000)));
         }
 
         [Fact]
