@@ -29,7 +29,7 @@ namespace VelroRel
             return GetForegroundWindow();
         }
 
-        public static void SetTopWindw(IntPtr handle)
+        public static void SetTopWindow(IntPtr handle)
         {
             SetForegroundWindow(handle);
         }
