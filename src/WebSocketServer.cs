@@ -157,7 +157,7 @@ namespace VelroRel
         /// <summary>
         /// The socket receive and send loop.
         /// </summary>
-        /// <param name="connectedClient">The connected client.</param>
+        /// <param name="client">The connected client.</param>
         /// <returns>A <see cref="Task"/> that represents the <see langword="async"/> operation.</returns>
         private static async Task SocketProcessingLoopAsync(ConnectedClient client)
         {
@@ -274,11 +274,11 @@ namespace VelroRel
             if (parts.Length < 5) return feedback;
             string command = parts[2];
             string type = parts[3];
-            string key = parts[4];
+            string rawData = parts[4];
 
-            Util.AutoPrintCommands zCommand;
+            Util.AutoPrintCommands autoPrintCommand;
             Util.PrinterTypes printerType;
-            if (!Enum.TryParse(command, out zCommand)) return feedback;
+            if (!Enum.TryParse(command, out autoPrintCommand)) return feedback;
             if (!Enum.TryParse(type, out printerType)) return feedback;
 
             string rawCommand = "";
@@ -297,7 +297,7 @@ namespace VelroRel
                 }
                 else
                 {
-                    if (printerType == Util.PrinterTypes.Receipt && zCommand == Util.AutoPrintCommands.Test)
+                    if (printerType == Util.PrinterTypes.Receipt && autoPrintCommand == Util.AutoPrintCommands.Test)
                     {
                         r = Util.RegGetValue(Util.PrinterTypes.Invoice.ToString());
                         if (r != null && r.ToString() != "")
@@ -309,7 +309,7 @@ namespace VelroRel
                     }
                 }
             }
-            switch (zCommand)
+            switch (autoPrintCommand)
             {
                 case Util.AutoPrintCommands.Test:
                     doRun = false;
@@ -320,12 +320,12 @@ namespace VelroRel
                     break;
                 case Util.AutoPrintCommands.PrintBatch:
                 case Util.AutoPrintCommands.RawCommand:
-                    rawCommand = key;
+                    rawCommand = rawData;
                     break;
             }
 
             var crypt = new JCrypt();
-            Util.DoLog(string.Format("cmd: {0}, {1}, {2}, {3}, {4}", zCommand, printerName, rawCommand, timestampTicks, sentBy));
+            Util.DoLog(string.Format("cmd: {0}, {1}, {2}, {3}, {4}", autoPrintCommand, printerName, rawCommand, timestampTicks, sentBy));
 
             if (doRun)
             {
